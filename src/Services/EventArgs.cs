@@ -1,0 +1,17 @@
+using System;
+
+namespace LANNOLOR.Services
+{
+    /// <summary>
+    /// Event data carrying one value that subscribers read back, and may change, through Data.
+    /// </summary>
+    public class EventArgs<T> : EventArgs
+    {
+        public EventArgs(T data)
+        {
+            Data = data;
+        }
+
+        public T Data { get; private set; }
+    }
+}
