@@ -143,7 +143,7 @@ namespace LANNOLOR.ResultPresenter.ResultTocControl.Interface.TreeNodeData
             // GlobalBasePath must be set before construction so relative paths resolve.
             if (!string.IsNullOrEmpty(GlobalBasePath))
             {
-                _pathBase = GlobalBasePath;
+                FilePathBase = GlobalBasePath;
             }
             FileProperties = new TsFileProperties();
             FilePath =file;
