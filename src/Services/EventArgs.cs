@@ -3,7 +3,7 @@ using System;
 namespace LANNOLOR.Services
 {
     /// <summary>
-    /// Event data carrying one value that subscribers read back, and may change, through Data.
+    /// Event data carrying one value that subscribers read back through Data.
     /// </summary>
     public class EventArgs<T> : EventArgs
     {
