@@ -116,16 +116,17 @@ namespace LANNOLOR.ResultPresenter.ResultTocControl.Interface
         }
        
         /// <summary>
-        /// Average spacing of the first base segment, e.g. 5 times from 00:00 to 01:00 give 60/4 =
-        /// 15 minutes; a single-time segment divides by zero.
+        /// Average spacing of the first base segment that spans time, e.g. 5 times from 00:00 to
+        /// 01:00 give 60/4 = 15 minutes; NaN when no base segment does, so only base times are steps.
         /// </summary>
         private double BaseStepMinutes
         {
             get
             {
-                var dateTimes = BaseTimeAxisDateList;
-                var num = dateTimes[0].Count;
-                return (dateTimes[0][num - 1] - dateTimes[0][0]).TotalMinutes/(num - 1);
+                var dateTimes = BaseTimeAxisDateList.FirstOrDefault(seg => seg.Last() > seg.First());
+                if (dateTimes == null) return double.NaN;
+                var num = dateTimes.Count;
+                return (dateTimes[num - 1] - dateTimes[0]).TotalMinutes/(num - 1);
             }
         }
 

@@ -102,9 +102,10 @@ namespace LANNOLOR.ResultPresenter.ResultTocControl.Interface
                 var end = segTimes.Last();
                 var start = segTimes.First();
                 if (dt > end || dt < start) continue;
+                // A segment with one time (or only identical times) can only be hit exactly.
+                if (end == start) { re.Add(start, 1); break; }
                 // Estimates the index from dt's proportional place in the segment, then searches
-                // forward and, if needed, backward from there; a segment with one time divides by
-                // zero.
+                // forward and, if needed, backward from there.
                 var temp = (int) (segTimes.Count*((dt - start).TotalSeconds/(end - start).TotalSeconds)) - 1;
                 if (temp > segTimes.Count - 2) temp = segTimes.Count - 2;
                 if (temp < 0) temp = 0;

@@ -156,6 +156,12 @@ namespace LANNOLOR.ResultPresenter.ResultTocControl.Interface.Tests
             Assert.Null(axes.GetStepNums("a", 1));
             Assert.Equal(new[] { T(120) }, axes.GetStepNums("a", 5).Keys);
             Assert.Null(axes.GetStepNums("a", 8));
+
+            var single = new AnimationTimeAxes();
+            single.UpdateAxes(new Dictionary<string, TsTimeAxis> { { "a", new TsTimeAxis { new List<DateTime> { T(0) }, Every(60, 120, 15) } }, { "b", new TsTimeAxis { Every(200, 260, 20) } } }, 1);
+            Assert.Equal(10, single.CreateSteps());
+            Assert.Equal(T(215), single.GetBaseStepDatetime(7));
+            Assert.Equal(new Dictionary<DateTime, double> { { T(0), 1 } }, single.GetStepNums("a", 1));
         }
 
         [Fact]
