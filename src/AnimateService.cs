@@ -16,11 +16,11 @@ namespace LANNOLOR.ResultPresenter.ResultTocControl.Interface
         public bool Succeeded;
         public int StepNo1;
 
-        public AnimateInfo(int stepNo1,AnimationTimeAxes ax, bool secc=false)
+        public AnimateInfo(int stepNo1,AnimationTimeAxes axes, bool succeeded=false)
         {
             StepNo1 = stepNo1;
-            Axes = ax;
-            Succeeded = secc;
+            Axes = axes;
+            Succeeded = succeeded;
         }
 
         /// <summary>
@@ -40,7 +40,7 @@ namespace LANNOLOR.ResultPresenter.ResultTocControl.Interface
     /// </summary>
     public class AnimateService
     {
-        private readonly AnimationTimeAxes _animayionAxes;
+        private readonly AnimationTimeAxes _animationAxes;
         public event EventHandler<EventArgs<AnimateState>> AnimationStateChanged;
         public event EventHandler<EventArgs<AnimateInfo>> TimeStepMoved;
         public event EventHandler<EventArgs<AnimationTimeAxes>> AnimationAxesChanged;
@@ -48,7 +48,7 @@ namespace LANNOLOR.ResultPresenter.ResultTocControl.Interface
 
         public IList<string> AnimatedFiles
         {
-            get { return _animayionAxes.AnimatedFiles; }
+            get { return _animationAxes.AnimatedFiles; }
         }
 
         public int StepsCount { get; private set; }
@@ -69,7 +69,7 @@ namespace LANNOLOR.ResultPresenter.ResultTocControl.Interface
         public AnimateService()
         {
             AnimationState = AnimateState.None;
-            _animayionAxes = new AnimationTimeAxes();
+            _animationAxes = new AnimationTimeAxes();
         }
 
         /// <summary>
@@ -78,7 +78,7 @@ namespace LANNOLOR.ResultPresenter.ResultTocControl.Interface
         /// </summary>
         public void OnUpdateAxes(IDictionary<string,TsTimeAxis> tsAxes, int ownerView)
         {
-            if(_animayionAxes.UpdateAxes(tsAxes,ownerView))
+            if(_animationAxes.UpdateAxes(tsAxes,ownerView))
             {
                 OnAnimationAxesChanged();
             }
@@ -88,7 +88,7 @@ namespace LANNOLOR.ResultPresenter.ResultTocControl.Interface
         /// </summary>
         public void OnApplyAxesChange(IDictionary<string, TsTimeAxis> tsAxes)
         {
-            if (_animayionAxes.ApplyAxesChange(tsAxes))
+            if (_animationAxes.ApplyAxesChange(tsAxes))
             {
                 OnAnimationAxesChanged();
             }
@@ -98,10 +98,10 @@ namespace LANNOLOR.ResultPresenter.ResultTocControl.Interface
         {
             // Steps must be rebuilt before subscribers are told, so handlers read the new
             // StepsCount.
-            StepsCount=_animayionAxes.CreateSteps();
+            StepsCount=_animationAxes.CreateSteps();
             if (AnimationAxesChanged != null)
             {
-                AnimationAxesChanged(this, new EventArgs<AnimationTimeAxes>(_animayionAxes));
+                AnimationAxesChanged(this, new EventArgs<AnimationTimeAxes>(_animationAxes));
             }
         }
 
@@ -111,7 +111,7 @@ namespace LANNOLOR.ResultPresenter.ResultTocControl.Interface
             if (aState == AnimateState.Stop)
             {
                 // Stopping resets the position to step 0, so IsAnimated becomes false.
-                CurrentAnimateInfo = new AnimateInfo(0, _animayionAxes);
+                CurrentAnimateInfo = new AnimateInfo(0, _animationAxes);
             }
             if(AnimationStateChanged != null )
             {
@@ -125,13 +125,13 @@ namespace LANNOLOR.ResultPresenter.ResultTocControl.Interface
         /// </summary>
         public bool OnStepMoved(int stepNo1)
         {
-            if (_animayionAxes == null|| _animayionAxes.AnimatedFiles ==null || _animayionAxes.AnimatedFiles.Count == 0 || _animayionAxes.StepsCount == 0)
+            if (_animationAxes == null|| _animationAxes.AnimatedFiles ==null || _animationAxes.AnimatedFiles.Count == 0 || _animationAxes.StepsCount == 0)
                 return false;
-            if (stepNo1 < 1 || stepNo1 > _animayionAxes.StepsCount)
+            if (stepNo1 < 1 || stepNo1 > _animationAxes.StepsCount)
             {
                 return false;
             }
-            CurrentAnimateInfo= new AnimateInfo(stepNo1, _animayionAxes);
+            CurrentAnimateInfo= new AnimateInfo(stepNo1, _animationAxes);
             if(TimeStepMoved != null )
             {
                 TimeStepMoved(this, new EventArgs<AnimateInfo>(CurrentAnimateInfo));
