@@ -95,49 +95,49 @@ namespace LANNOLOR.ResultPresenter.ResultTocControl.Interface
         /// </summary>
         public IDictionary<DateTime,double> GetStep(DateTime dt)
         {
-            var re = new Dictionary<DateTime, double>();
-            var afterPose= -1;
+            var weights = new Dictionary<DateTime, double>();
+            var earlierIndex= -1;
             foreach (var segTimes in this)
             {
                 var end = segTimes.Last();
                 var start = segTimes.First();
                 if (dt > end || dt < start) continue;
                 // A segment with one time (or only identical times) can only be hit exactly.
-                if (end == start) { re.Add(start, 1); break; }
+                if (end == start) { weights.Add(start, 1); break; }
                 // Estimates the index from dt's proportional place in the segment, then searches
                 // forward and, if needed, backward from there.
-                var temp = (int) (segTimes.Count*((dt - start).TotalSeconds/(end - start).TotalSeconds)) - 1;
-                if (temp > segTimes.Count - 2) temp = segTimes.Count - 2;
-                if (temp < 0) temp = 0;
-                for (var ti = temp; ti < segTimes.Count - 1; ti++)
+                var estimate = (int) (segTimes.Count*((dt - start).TotalSeconds/(end - start).TotalSeconds)) - 1;
+                if (estimate > segTimes.Count - 2) estimate = segTimes.Count - 2;
+                if (estimate < 0) estimate = 0;
+                for (var ti = estimate; ti < segTimes.Count - 1; ti++)
                 {
                     if (dt < segTimes[ti]) break;
                     if (dt > segTimes[ti + 1]) continue;
-                    afterPose = ti;
+                    earlierIndex = ti;
                     break;
                 }
-                if (afterPose == -1)
+                if (earlierIndex == -1)
                 {
-                    for (var ti = temp-1; ti >=0; ti--)
+                    for (var ti = estimate-1; ti >=0; ti--)
                     {
                         if (dt > segTimes[ti + 1]) break;
                         if (dt < segTimes[ti]) continue;
-                        afterPose = ti ;
+                        earlierIndex = ti ;
                         break;
                     }
                 }
-                if (afterPose < 0) continue;
-                var after = segTimes[afterPose];
-                var bef = segTimes[afterPose+1];
-                var tot = (bef - after).TotalSeconds;
-                if (dt!=after)
-                    re.Add(bef, (dt - after).TotalSeconds / tot);
-                if (dt == bef) break;
-                re.Add(after, (bef - dt).TotalSeconds / tot);
+                if (earlierIndex < 0) continue;
+                var earlier = segTimes[earlierIndex];
+                var later = segTimes[earlierIndex+1];
+                var spanSeconds = (later - earlier).TotalSeconds;
+                if (dt!=earlier)
+                    weights.Add(later, (dt - earlier).TotalSeconds / spanSeconds);
+                if (dt == later) break;
+                weights.Add(earlier, (later - dt).TotalSeconds / spanSeconds);
                 break;
 
             }
-            return re;
+            return weights;
         }
 
     }
