@@ -108,9 +108,9 @@ namespace LANNOLOR.ResultPresenter.ResultTocControl.Interface
         {
             get
             {
-                var baseF = BaseTimeAxis;
+                var baseFile = BaseTimeAxis;
                 if (_axes == null || _axes.Count == 0) return null;
-                var tsAxis = baseF != null && _axes.ContainsKey(baseF) ? _axes[baseF].Axes : _axes.First().Value.Axes;
+                var tsAxis = baseFile != null && _axes.ContainsKey(baseFile) ? _axes[baseFile].Axes : _axes.First().Value.Axes;
                 return tsAxis;
             }
         }
@@ -169,26 +169,26 @@ namespace LANNOLOR.ResultPresenter.ResultTocControl.Interface
                 var aniAxis = pair.Value;
                 for (int j = 0; j < aniAxis.Axes.Count; j++)
                 {
-                    var segPose = 0;
+                    var segIndex = 0;
                     var seg = aniAxis.Axes[j];
                     var timeAxisSegment = new TimeAxisSegment(seg, pair.Key, j);
                     foreach (var tAxis in _flatAxes)
                     {
-                        var iC = tAxis.MergeWithCompare(timeAxisSegment);
-                        if (iC > 0)
+                        var comparison = tAxis.MergeWithCompare(timeAxisSegment);
+                        if (comparison > 0)
                         {
-                            segPose = segPose + 1;
+                            segIndex = segIndex + 1;
                             continue;
                         }
-                        if (iC == 0)
+                        if (comparison == 0)
                         {
-                            segPose = -1;
+                            segIndex = -1;
                         }
                         break;
                     }
-                    if (segPose >= 0)
+                    if (segIndex >= 0)
                     {
-                        _flatAxes.Insert(segPose, timeAxisSegment);
+                        _flatAxes.Insert(segIndex, timeAxisSegment);
                     }
                 }
             }
@@ -209,16 +209,16 @@ namespace LANNOLOR.ResultPresenter.ResultTocControl.Interface
             if (_flatAxes == null || _flatAxes.Count == 0)
                 return StepsCount = 0;
             var baseMinutes = BaseStepMinutes;
-            var allStepAxis = BaseTimeAxisDateList;
+            var baseAxis = BaseTimeAxisDateList;
             foreach (var timeAxisSegment in _flatAxes)
             {
                 var dateTimes = new List<DateTime>();
                 if (timeAxisSegment.RelatedFile.ContainsKey(baseAxisFile))
                 {
-                    var stepNums = timeAxisSegment.RelatedFile[baseAxisFile];
-                    foreach (var stepNum in stepNums)
+                    var baseSegNos = timeAxisSegment.RelatedFile[baseAxisFile];
+                    foreach (var baseSegNo in baseSegNos)
                     {
-                        var timeSpan = allStepAxis[stepNum];
+                        var timeSpan = baseAxis[baseSegNo];
                         var first = timeSpan.First();
                         var last = timeSpan.Last();
                         // Number of whole base steps between the segment start and the base file's

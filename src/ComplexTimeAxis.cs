@@ -8,20 +8,20 @@ namespace LANNOLOR.ResultPresenter.ResultTocControl.Interface
     public class ComplexTimeAxis : List<TimeAxisSegment>
     {
         /// <summary>
-        /// Collapses neighbours that overlap; pose stays put after a removal because the widened
+        /// Collapses neighbours that overlap; index stays put after a removal because the widened
         /// segment may now overlap the next one.
         /// </summary>
         public void Merge()
         {
-            int pose = 0;
-            while (pose< Count-1)
+            int index = 0;
+            while (index< Count-1)
             {
-                if (this[pose].MergeWithCompare(this[pose + 1]) == 0)
+                if (this[index].MergeWithCompare(this[index + 1]) == 0)
                 {
-                    RemoveAt(pose + 1);
+                    RemoveAt(index + 1);
                     continue;
                 }
-                pose ++;
+                index ++;
             }
         }
     }

@@ -19,9 +19,9 @@ namespace LANNOLOR.ResultPresenter.ResultTocControl.Interface.TreeNodeData
         public string Description {
             get
             {
-                var fileN = this as TsFileNode;
-                if (fileN == null) return null;
-                return fileN.FileProperties.FilePath;
+                var fileNode = this as TsFileNode;
+                if (fileNode == null) return null;
+                return fileNode.FileProperties.FilePath;
             }
         }
         public TsTocBaseNode Parent;
@@ -49,8 +49,8 @@ namespace LANNOLOR.ResultPresenter.ResultTocControl.Interface.TreeNodeData
         {
             if (!HasSibling) return 0;
             var children = Parent.Childs;
-            var pose = children.IndexOf(this);
-            var step = isToBeginning ? -pose : children.Count - 1 - pose;
+            var index = children.IndexOf(this);
+            var step = isToBeginning ? -index : children.Count - 1 - index;
             return Move(step);
         }
         /// <summary>
@@ -61,11 +61,11 @@ namespace LANNOLOR.ResultPresenter.ResultTocControl.Interface.TreeNodeData
         {
             if (step == 0 || !HasSibling) return 0;
             var children = Parent.Childs;
-            var pose = children.IndexOf(this);
-            var goToPose = pose + step;
-            if (goToPose < 0 || goToPose >= children.Count) return 0;
+            var index = children.IndexOf(this);
+            var targetIndex = index + step;
+            if (targetIndex < 0 || targetIndex >= children.Count) return 0;
             children.Remove(this);
-            children.Insert(goToPose, this);
+            children.Insert(targetIndex, this);
             return step;
         }
     }
