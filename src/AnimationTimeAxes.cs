@@ -110,8 +110,7 @@ namespace LANNOLOR.ResultPresenter.ResultTocControl.Interface
             {
                 var baseFile = BaseTimeAxis;
                 if (_axes == null || _axes.Count == 0) return null;
-                var tsAxis = baseFile != null && _axes.ContainsKey(baseFile) ? _axes[baseFile].Axes : _axes.First().Value.Axes;
-                return tsAxis;
+                return baseFile != null && _axes.ContainsKey(baseFile) ? _axes[baseFile].Axes : _axes.First().Value.Axes;
             }
         }
        
@@ -227,12 +226,12 @@ namespace LANNOLOR.ResultPresenter.ResultTocControl.Interface
                         var after = (int)((timeAxisSegment.End - last).TotalMinutes / baseMinutes);
                         for (var i = 0; i < before; i++)
                         {
-                            dateTimes.Add(first.AddMinutes(-1*(baseMinutes*(before - i))));
+                            dateTimes.Add(first.AddMinutes(-baseMinutes*(before - i)));
                         }
                         dateTimes.AddRange(timeSpan);
                         for (var i = 0; i < after; i++)
                         {
-                            dateTimes.Add(last.AddMinutes((1*(baseMinutes* (i + 1)))));
+                            dateTimes.Add(last.AddMinutes(baseMinutes* (i + 1)));
                         }
                         // Only the first base-file segment in the merged segment is used; further
                         // ones are skipped.
@@ -246,7 +245,7 @@ namespace LANNOLOR.ResultPresenter.ResultTocControl.Interface
                     var count = (int)((timeAxisSegment.End - timeAxisSegment.Start).TotalMinutes / baseMinutes);
                     for (var i =0; i<count; i++)
                     {
-                        dateTimes.Add(timeAxisSegment.Start.AddMinutes((1*(baseMinutes* (i + 1)))));
+                        dateTimes.Add(timeAxisSegment.Start.AddMinutes(baseMinutes* (i + 1)));
                     }
                 }
                 _stepPoints.Add(dateTimes);

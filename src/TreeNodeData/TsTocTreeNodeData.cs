@@ -129,9 +129,8 @@ namespace LANNOLOR.ResultPresenter.ResultTocControl.Interface.TreeNodeData
                 if (!string.IsNullOrEmpty(_pathBase))
                 {
                     Uri finalUri;
-                    var absoluteUrl = value;
                     // A relative path with no base set is not stored at all.
-                    if (Uri.TryCreate(new Uri(_pathBase), absoluteUrl, out finalUri))
+                    if (Uri.TryCreate(new Uri(_pathBase), value, out finalUri))
                     {
                         FileProperties.FilePath = Uri.UnescapeDataString(finalUri.LocalPath);
                     }
