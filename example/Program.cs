@@ -29,7 +29,7 @@ namespace Example
 
         public static void Main()
         {
-            // J1-J3: table of contents, reorder, file paths.
+            // Table of contents, reorder, file paths.
             var root = new TsTocRootNode();
             var folder = new TsFolderNode("run1");
             var a = new TsFileNode("C:/results/run1/a.res");
@@ -54,7 +54,7 @@ namespace Example
             a.FilePathBase = @"D:\archive";
             Console.WriteLine("a under D:\\archive: " + a.Description + ", source id is node id: " + (a.FileProperties.SourceId == a.Id));
 
-            // J4-J6: animation over two files, view 1 shows both, view 2 shows b.
+            // Animation over two files, view 1 shows both, view 2 shows b.
             var service = new AnimateService();
             service.AnimationAxesChanged += (s, e) => Console.WriteLine("axes changed, steps: " + service.StepsCount);
             service.AnimationStateChanged += (s, e) => Console.WriteLine("state: " + e.Data);
@@ -76,13 +76,13 @@ namespace Example
             service.OnUpdateAxes(new Dictionary<string, TsTimeAxis> { { "b.res", axisB } }, 1);
             Console.WriteLine("animated files: " + string.Join(", ", service.AnimatedFiles));
 
-            // J7: selection relay.
+            // Selection relay.
             SelectionService.Instance.ShowSelection += (s, e) => Console.WriteLine("show selection of " + e.Data.ID + ": "
                 + string.Join("; ", e.Data.Data.Select(p => p.Key + " = " + string.Join(", ", p.Value))));
             SelectionService.Instance.OnShowSelection(new SelectionData(a.FilePath,
                 new Dictionary<NetElementType, IList<string>> { { default(NetElementType), new List<string> { "N1", "N7" } } }));
 
-            // J8: a pick request whose callback receives the picked ids.
+            // A pick request whose callback receives the picked ids.
             var pick = new PickTsIdFromMapArg { TsFile = a.FileProperties };
             pick.PickedCallback = ids =>
             {
